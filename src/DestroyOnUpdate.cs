@@ -1,0 +1,14 @@
+using UnityEngine;
+
+public class DestroyOnUpdate : MonoBehaviour {
+	
+	// Use this for initialization
+	void Start () 
+	{
+	}
+	
+	void LateUpdate()
+	{
+		Destroy (gameObject);
+	}
+}

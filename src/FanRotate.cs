@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class FanRotate : MonoBehaviour {
+	
+	void Start () {
+	}
+	
+	void Update () {
+	}
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class FluffBehaviour : MonoBehaviour {
+	
+	void Start () {
+		enabled = false;
+	}
+}
