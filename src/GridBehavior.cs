@@ -69,6 +69,7 @@ public class GridBehavior : MonoBehaviour {
 	
 	public GameObject tilePrefab;
 	public GameObject spawnPrefab, endPointPrefab, whirlwindPrefab;
+	public GameObject triggerPrefab, blockadePrefab, solutionFlagPrefab;
 	public GameObject high_sPrefab, high_s2Prefab, high_s3Prefab, high_s4Prefab, high_c90Prefab, high_c270Prefab, high_f1Prefab, high_dummyPrefab;
 	public GameObject low_sPrefab, low_c90Prefab, low_c270Prefab, low_f1Prefab;
 	public GameObject merge_sPrefab, merge_s2Prefab, merge_s3Prefab, merge_s4Prefab, merge_c90Prefab, merge_c270Prefab, merge_dummyPrefab;

@@ -1,0 +1,5 @@
+using UnityEngine;
+
+// Marks an indicator of the lift fan prefab.
+public class PushPrefabIndicator : MonoBehaviour {
+}
