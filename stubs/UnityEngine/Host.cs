@@ -120,11 +120,10 @@ namespace UnityEngine {
 		internal static void Enabled(Component c) {
 			if (c is MonoBehaviour mb && mb.awoken && mb.gameObject.active && mb.enabled) Send(mb, "OnEnable");
 		}
-		internal static void Disabled(Component c) {
-			if (c is MonoBehaviour mb && mb.awoken && mb.gameObject.active && mb.enabled) {
-				Send(mb, "OnDisable");
-				mb.coroutines.Clear();
-			}
+		/// Disabling a behaviour keeps its coroutines; deactivating its object stops them.
+		internal static void Disabled(Component c, bool deactivated = false) {
+			if (c is MonoBehaviour mb && mb.awoken && mb.gameObject.active && mb.enabled) Send(mb, "OnDisable");
+			if (deactivated && c is MonoBehaviour stopped) stopped.coroutines.Clear();
 		}
 
 		internal static void Step(Coroutine co) {

@@ -86,7 +86,7 @@ namespace UnityEngine {
 			get { return activeSelf && !destroyed; }
 			set {
 				if (activeSelf == value) return;
-				if (!value) foreach (Component c in components) Host.Disabled(c);
+				if (!value) foreach (Component c in components) Host.Disabled(c, true);
 				activeSelf = value;
 				if (value) { Host.AwakeAll(this); foreach (Component c in components) Host.Enabled(c); }
 			}
