@@ -188,6 +188,12 @@ public static class Program {
 			return name + ": " + (inactive != null ? "inactive" : "not in the scene");
 		}
 		string text = string.Join(" | ", go.GetComponentsInChildren<UILabel>().Select(l => l.text).Where(t => t.Length > 0));
-		return name + ": active at " + go.transform.position + (text.Length > 0 ? " \"" + text.Replace("\n", " ") + "\"" : "");
+		AudioSource audio = go.GetComponent<AudioSource>();
+		ParticleEmitter particles = go.GetComponent<ParticleEmitter>();
+		int children = go.transform.childCount;
+		if (children > 0) text += (text.Length > 0 ? " | " : "") + go.GetComponentsInChildren<Transform>().Length + " active objects";
+		if (particles != null) text += (text.Length > 0 ? " | " : "") + particles.particleCount + " particles";
+		return name + ": active at " + go.transform.position + (text.Length > 0 ? " \"" + text.Replace("\n", " ") + "\"" : "")
+			+ (audio != null ? (audio.isPlaying ? " (playing " : " (not playing ") + (audio.clip != null ? audio.clip.name : "") + ")" : "");
 	}
 }
