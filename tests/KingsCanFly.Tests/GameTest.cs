@@ -103,4 +103,17 @@ public abstract class GameTest : IDisposable {
 	}
 
 	protected int Count(string line) { return log.Count(l => l.StartsWith(line)); }
+
+	/// Runs frames until the condition holds (at most the given number).
+	protected static bool RunUntil(Func<bool> condition, int frames = 3000) {
+		for (int i = 0; i < frames && !condition(); i++) Host.Frame();
+		return condition();
+	}
+
+	protected static bool Active(string name) { return GameObject.Find(name) != null; }
+
+	protected static T Find<T>() where T : UnityEngine.Object { return (T)UnityEngine.Object.FindObjectOfType(typeof(T)); }
+
+	/// Lets the tutorial's text steps of the level pass.
+	protected static void SkipTutorialTexts() { Host.Frames(400); }
 }
