@@ -45,6 +45,7 @@ public abstract class GameTest : IDisposable {
 
 	public void Dispose() {
 		File.Delete(prefsFile);
+		if (ownLevel != null) File.Delete(ownLevel);
 	}
 
 	protected void StartAtMenu() {
@@ -101,6 +102,31 @@ public abstract class GameTest : IDisposable {
 			if (gid >= firstGid) Place(buttons[gid - firstGid], i % width, i / width);
 		}
 	}
+
+	/// Writes a level of the test's own and loads the game scene with it, in puzzle mode. Tiles:
+	/// '.' grass, 'M' mountain, '>' '<' '^' 'v' blue hangar, 'r' red hangar (right), 'B' blue and
+	/// 'E' red end point, 'W' whirlwind, 'T' white and 't' red trigger, 'X' white and 'x' red blockade.
+	protected void PlayOwnLevel(string properties, params string[] rows) {
+		const string elements = "^>v<.r..B...E...Tt.WXx";
+		var xml = new System.Text.StringBuilder("<map><properties>" + properties + "</properties>"
+			+ "<tileset firstgid=\"1\" name=\"mountains\"><image width=\"128\" height=\"608\"/></tileset>"
+			+ "<tileset firstgid=\"113\" name=\"game_elements\"><image width=\"128\" height=\"192\"/></tileset>");
+		foreach (bool ground in new[] { true, false }) {
+			xml.Append("<layer width=\"" + rows[0].Length + "\" height=\"" + rows.Length + "\"><data>");
+			foreach (char c in string.Concat(rows)) {
+				int gid = ground ? (c == 'M' ? 1 : 0) : (elements.IndexOf(c) >= 0 && c != '.' ? 113 + elements.IndexOf(c) : 0);
+				xml.Append("<tile gid=\"" + gid + "\"/>");
+			}
+			xml.Append("</data></layer>");
+		}
+		ownLevel = Path.Combine(Resources.folder, "Levels", "test_" + GetHashCode() + ".tmx.xml");
+		File.WriteAllText(ownLevel, xml.Append("</map>").ToString());
+		GridBehavior.levelToLoad = "level_test_" + GetHashCode();
+		log.Clear();
+		Host.LoadScene("game");
+		Host.Frames(2);
+	}
+	string ownLevel;
 
 	protected int Count(string line) { return log.Count(l => l.StartsWith(line)); }
 
