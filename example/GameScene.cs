@@ -97,7 +97,7 @@ public static class GameScene {
 		tutorial.cameraRotate = Make.Inactive("CameraRotateHint", ui);
 		tutorial.cameraZoom = Make.Inactive("CameraZoomHint", ui);
 		Make.Obj("TutorialButtonArrow", ui);
-		GameObject textTop = Make.Button("TutorialTextTopDisplay", ui, tutorialObject, "TextTopDisplayLabelClicked");
+		GameObject textTop = Make.Button("TutorialTextTopDisplay", ui, tutorialObject, "TextTopDisplayLabelClicked", false);
 		Make.Label("Text", textTop);
 		Make.Sprite("Character", textTop);
 		GameObject tileHilightObject = Make.Obj("TutorialTileHilight");

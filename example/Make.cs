@@ -20,10 +20,10 @@ public static class Make {
 	}
 
 	/// An NGUI button: a label and a collider; the click goes to target.functionName when one is given.
-	public static GameObject Button(string name, GameObject parent, GameObject target = null, string functionName = null) {
+	public static GameObject Button(string name, GameObject parent, GameObject target = null, string functionName = null, bool label = true) {
 		GameObject go = Obj(name, parent);
 		go.AddComponent<BoxCollider>();
-		go.AddComponent<UILabel>().text = name;
+		if (label) go.AddComponent<UILabel>().text = name;
 		if (functionName != null) {
 			UIButtonMessage message = go.AddComponent<UIButtonMessage>();
 			message.target = target;
