@@ -67,6 +67,9 @@ namespace UnityEngine {
 			levelToLoad = null; loadedLevel = ""; quitRequested = false; building = 0;
 			Time.Reset(); Input.Reset();
 			Application.platform = RuntimePlatform.LinuxPlayer;
+			SystemInfo.deviceModel = "PC";
+			Debug.isDebugBuild = false;
+			GUI.drawn.Clear();
 			androidConfiguration["navigationHidden"] = 2;
 		}
 
