@@ -53,6 +53,13 @@ public abstract class GameTest : IDisposable {
 		Host.Frames(60);
 	}
 
+	protected void OpenLevelMap() {
+		PlayerPrefs.SetInt("story_seen", 1);
+		StartAtMenu();
+		Program.Click("PlayButton");
+		Host.Frames(2);
+	}
+
 	/// From the menu through the level map and the loading screen into the level, puzzle mode.
 	protected void StartLevel(string code) {
 		PlayerPrefs.SetInt("story_seen", 1);

@@ -5,13 +5,6 @@ public class LevelMapTests : GameTest {
 
 	static LevelPoint Point(string code) { return GameObject.Find("level_" + code).GetComponent<LevelPoint>(); }
 
-	void OpenLevelMap() {
-		PlayerPrefs.SetInt("story_seen", 1);
-		StartAtMenu();
-		Program.Click("PlayButton");
-		Host.Frames(2);
-	}
-
 	[Fact]
 	public void LevelStatesFollowTheSavedProgress() {
 		PlayerPrefs.SetInt("level_1_1", 1);

@@ -5,13 +5,6 @@ public class StoreTests : GameTest {
 
 	static IAPStore Store { get { return Find<IAPStore>(); } }
 
-	void OpenLevelMap() {
-		PlayerPrefs.SetInt("story_seen", 1);
-		StartAtMenu();
-		Program.Click("PlayButton");
-		Host.Frames(2);
-	}
-
 	[Fact]
 	public void SavedTextsAreRestored() {
 		PlayerPrefs.SetString("iap_price_level_pack1", "1,99");
