@@ -154,6 +154,7 @@ public static class GameScene {
 		finish.label = Make.Label("FinishLabel", finish.finishScreen, "Level complete!");
 		finish.messageDropClip = Make.Clip("message_drop");
 		finish.particles = new[] { Make.Obj("Confetti", finish.finishScreen).AddComponent<ParticleSystem>() };
+		Make.Model("FinishMill", finish.finishScreen).AddComponent<FinishScreenMillRotation>();
 		finish.xPlaySwitch = xSwitch;
 		GameObject continueButton = Make.Button("ContinueButton", finish.finishScreen, finishObject, "OnFinishContinueClick");
 		GameObject restartLevelButton = Make.Button("RestartLevelButton", finish.finishScreen, finishObject, "OnRestartLevelClicked");
@@ -221,6 +222,9 @@ public static class GameScene {
 			spawn.hangarBlueMaterial = Make.Material("hangar_blue");
 			spawn.shipRedMaterial = Make.Material("ship_red");
 			spawn.shipBlueMaterial = Make.Material("ship_blue");
+			GameObject indicator = Make.Obj("SpawnIndicator", go);
+			Make.Model("Arrow", indicator);
+			indicator.AddComponent<SpawnIndicator>().shipSpawn = go.transform;
 		});
 		grid.endPointPrefab = Make.Prefab("EndPoint", go => {
 			EndpointBehaviour endpoint = go.AddComponent<EndpointBehaviour>();

@@ -81,6 +81,16 @@ public static class LevelMapScene {
 		Make.With<ShowWhenLite>(liteObject, s => s.gameObjects = new[] { ends.liteSmall });
 
 		map.store = BuildStore(ui);
+		ui.AddComponent<Resizer>();
+
+		// Decorations
+		Make.Model("Cloud", null).AddComponent<LevelMapCloud>().endPosition = new Vector3(-30, 0, 0);
+		Make.Model("Compass", null).AddComponent<LevelMapCompass>();
+		Make.Model("MapShip", null).AddComponent<LevelMapShip>();
+		Make.Model("Mill", null).AddComponent<LevelMapMillRotation>();
+		GameObject trees = Make.Obj("Trees");
+		for (int i = 0; i < 3; i++) Make.Model("Tree" + i, trees);
+		trees.AddComponent<LevelMapTree>();
 		Make.Obj("RatePopup").AddComponent<RatePopup>();
 
 		// Gamepad: the level buttons, and the chooser between the touch and the PLAY tutorials

@@ -15,7 +15,11 @@ public static class MenuScene {
 		MenuBehaviour menu = menuObject.AddComponent<MenuBehaviour>();
 		menu.guiSkin = Make.Skin();
 
-		GameObject buttons = Make.Obj("MenuButtons");
+		GameObject ui = Make.Obj("UI Root (2D)");
+		ui.AddComponent<UIRoot>();
+		ui.AddComponent<Resizer>();
+
+		GameObject buttons = Make.Obj("MenuButtons", ui);
 		GameObject play = Make.Button("PlayButton", buttons, menuObject, "OnPlayButtonClick");
 		GameObject story = Make.Button("StoryButton", buttons, menuObject, "OnStoryButtonClick");
 		GameObject credits = Make.Button("CreditsButton", buttons, menuObject, "OnCreditsButtonClick");
