@@ -143,16 +143,30 @@ public static class Program {
 		Tap(new Vector3(screen.x, screen.y, 0));
 	}
 
+	/// A drag with the mouse button; on a touch device button 0 is one finger and button 1 two
+	/// fingers, the second one mirrored around the drag's start.
 	public static void Drag(Vector3 from, Vector3 to, int button) {
+		bool touch = Application.platform == RuntimePlatform.Android || Application.platform == RuntimePlatform.IPhonePlayer;
 		Input.MoveMouse(from);
 		Input.PressMouse(button);
+		if (touch) Fingers(from, from, button, TouchPhase.Began);
 		Host.Frame();
 		for (int i = 1; i <= 10; i++) {
-			Input.MoveMouse(from + (to - from) * (i / 10f));
+			Vector3 at = from + (to - from) * (i / 10f);
+			Input.MoveMouse(at);
+			if (touch) Fingers(from, at, button, TouchPhase.Moved);
 			Host.Frame();
 		}
 		Input.ReleaseMouse(button);
+		if (touch) Fingers(from, to, button, TouchPhase.Ended);
 		Host.Frame();
+		Input.SetTouches();
+	}
+
+	static void Fingers(Vector3 start, Vector3 at, int button, TouchPhase phase) {
+		var first = new Touch { fingerId = 0, position = at, phase = phase };
+		if (button == 0) Input.SetTouches(first);
+		else Input.SetTouches(first, new Touch { fingerId = 1, position = start * 2 - at + new Vector3(0, 100, 0), phase = phase });
 	}
 
 	static KeyCode ParseKey(string name) {
