@@ -11,10 +11,6 @@ public class XPlayBaseInputController : BaseBehaviour {
 		currentGameSlideStatus = XPlay.GetKeyboardSlided();
 	}
 	
-	protected override void Start () {
-		base.Start();
-	}
-	
 	protected override void Update () {
 		base.Update();
 		

@@ -20,7 +20,6 @@ namespace UnityEngine {
 					if (pair.Key is Component from) CopyFields(from, (Component)pair.Value, map);
 				}
 				copy.name = source.name + "(Clone)";
-				copy.transform.SetParentKeepLocal(null);
 				if (position.HasValue) copy.transform.localPosition = position.Value;
 				if (rotation.HasValue) copy.transform.localRotation = rotation.Value;
 			}

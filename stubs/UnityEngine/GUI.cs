@@ -7,7 +7,6 @@ namespace UnityEngine {
 
 	public class GUIStyle {
 		public string name;
-		public GUIStyle() { }
 		public GUIStyle(string name) { this.name = name; }
 		public static implicit operator GUIStyle(string name) { return new GUIStyle(name); }
 	}

@@ -142,7 +142,6 @@ namespace UnityEngine {
 				co.waitUntil = Time.time + 1e-6f;
 				return;
 			}
-			co.done = true;
 			co.owner.coroutines.Remove(co);
 		}
 
@@ -158,22 +157,14 @@ namespace UnityEngine {
 			if (o.destroyed) return;
 			if (o is Transform tr) { DestroyNow(tr.gameObject); return; }
 			if (o is Component c) {
-				if (c is MonoBehaviour mb) {
-					Disabled(mb);
-					if (mb.awoken) Send(mb, "OnDestroy");
-				}
+				Destroying(c);
 				c.destroyed = true;
 				c.gameObject.components.Remove(c);
 				return;
 			}
 			if (o is GameObject go) {
 				foreach (Transform child in go.transform.children.ToArray()) DestroyNow(child.gameObject);
-				foreach (Component comp in go.components.ToArray()) {
-					if (comp is MonoBehaviour mb) {
-						Disabled(mb);
-						if (mb.awoken) Send(mb, "OnDestroy");
-					}
-				}
+				foreach (Component comp in go.components.ToArray()) Destroying(comp);
 				foreach (Component comp in go.components) comp.destroyed = true;
 				go.transform.SetParentKeepLocal(null);
 				go.destroyed = true;
@@ -181,6 +172,12 @@ namespace UnityEngine {
 				return;
 			}
 			o.destroyed = true;
+		}
+
+		static void Destroying(Component c) {
+			if (!(c is MonoBehaviour mb)) return;
+			Disabled(mb);
+			if (mb.awoken) Send(mb, "OnDestroy");
 		}
 
 		internal static void RequestLevel(string name) { levelToLoad = name; }

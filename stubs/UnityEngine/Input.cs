@@ -32,13 +32,11 @@ namespace UnityEngine {
 		public static bool GetKey(KeyCode key) { return held.Contains(key); }
 		public static bool GetKeyDown(KeyCode key) { return down.Contains(key); }
 		public static bool GetKeyUp(KeyCode key) { return up.Contains(key); }
-		public static bool GetMouseButton(int b) { return buttonHeld[b]; }
 		public static bool GetMouseButtonDown(int b) { return buttonDown[b]; }
 		public static bool GetMouseButtonUp(int b) { return buttonUp[b]; }
 		public static float GetAxis(string axis) { return axis == "Mouse ScrollWheel" ? scroll : 0f; }
 		public static int touchCount { get { return touchArray.Length; } }
 		public static Touch[] touches { get { return (Touch[])touchArray.Clone(); } }
-		public static Touch GetTouch(int i) { return touchArray[i]; }
 
 		// The host's side.
 		public static void PressKey(KeyCode key) { if (held.Add(key)) down.Add(key); }

@@ -39,7 +39,6 @@ namespace UnityEngine {
 			return Cloner.Clone(original, position, rotation);
 		}
 		public static void Destroy(Object o) { if (!IsNull(o)) Host.toDestroy.Add(o); }
-		public static void Destroy(Object o, float t) { Destroy(o); }
 		public static void DestroyImmediate(Object o) { if (!IsNull(o)) Host.DestroyNow(o); }
 		public static void DontDestroyOnLoad(Object o) {
 			GameObject go = o is Component c ? c.gameObject : o as GameObject;
@@ -74,9 +73,6 @@ namespace UnityEngine {
 			AddComponent<Transform>();
 			Host.Register(this);
 		}
-		public GameObject(string name, params Type[] types) : this(name) {
-			foreach (Type t in types) AddComponent(t);
-		}
 
 		public GameObject gameObject { get { return this; } }
 		public Transform transform { get { return (Transform)components[0]; } }
@@ -91,7 +87,6 @@ namespace UnityEngine {
 				if (value) { Host.AwakeAll(this); foreach (Component c in components) Host.Enabled(c); }
 			}
 		}
-		public bool activeInHierarchy { get { return active; } }
 		public void SetActive(bool value) { active = value; }
 		public void SetActiveRecursively(bool value) {
 			active = value;
@@ -118,10 +113,6 @@ namespace UnityEngine {
 		public T GetComponent<T>() where T : class { return GetComponent(typeof(T)) as T; }
 		public Component GetComponent(Type type) {
 			foreach (Component c in components) if (type.IsInstanceOfType(c) && !c.destroyed) return c;
-			return null;
-		}
-		public Component GetComponent(string type) {
-			foreach (Component c in components) if (c.GetType().Name == type && !c.destroyed) return c;
 			return null;
 		}
 		public T[] GetComponents<T>() where T : class {
@@ -203,8 +194,6 @@ namespace UnityEngine {
 		public Camera camera { get { return owner.GetComponent<Camera>(); } }
 		public AudioSource audio { get { return owner.GetComponent<AudioSource>(); } }
 		public ParticleSystem particleSystem { get { return owner.GetComponent<ParticleSystem>(); } }
-		public ParticleEmitter particleEmitter { get { return owner.GetComponent<ParticleEmitter>(); } }
-		public Animation animation { get { return owner.GetComponent<Animation>(); } }
 		public Collider collider { get { return owner.GetComponent<Collider>(); } }
 	}
 
@@ -231,7 +220,6 @@ namespace UnityEngine {
 		internal MonoBehaviour owner;
 		internal Stack<IEnumerator> stack = new Stack<IEnumerator>();
 		internal float waitUntil;
-		internal bool done;
 	}
 
 	public class MonoBehaviour : Behaviour {
@@ -246,18 +234,6 @@ namespace UnityEngine {
 			coroutines.Add(co);
 			Host.Step(co);
 			return co;
-		}
-		public Coroutine StartCoroutine(string methodName) {
-			return StartCoroutine((IEnumerator)Host.Find(GetType(), methodName, 0).Invoke(this, null));
-		}
-		public void StopAllCoroutines() { coroutines.Clear(); }
-
-		public void Invoke(string methodName, float time) {
-			StartCoroutine(InvokeLater(methodName, time));
-		}
-		IEnumerator InvokeLater(string methodName, float time) {
-			yield return new WaitForSeconds(time);
-			Receive(methodName, null, false);
 		}
 
 		/// Calls a message by name, as SendMessage does: true when this behaviour has it.

@@ -34,7 +34,6 @@ namespace UnityEngine {
 	public static class Application {
 		public static RuntimePlatform platform = RuntimePlatform.LinuxPlayer;
 		public static int targetFrameRate = -1;
-		public static string loadedLevelName { get { return Host.loadedLevel; } }
 		/// Loads the scene at the end of the frame.
 		public static void LoadLevel(string name) { Host.RequestLevel(name); }
 		public static void Quit() { Debug.Log("Application.Quit()"); Host.quitRequested = true; }
@@ -63,8 +62,6 @@ namespace UnityEngine {
 		public static void Log(object message) { Host.log(message == null ? "Null" : message.ToString()); }
 		public static void LogWarning(object message) { Host.log("Warning: " + message); }
 		public static void LogError(object message) { Host.log("Error: " + message); }
-		public static void DrawLine(Vector3 a, Vector3 b) { }
-		public static void DrawLine(Vector3 a, Vector3 b, Color c) { }
 	}
 
 	/// Kept in a file, as on a device: $KCF_PLAYERPREFS, else PlayerPrefs.txt in the working folder.
@@ -104,12 +101,10 @@ namespace UnityEngine {
 		public static bool HasKey(string key) { return Values.ContainsKey(key); }
 		public static void DeleteKey(string key) { Values.Remove(key); Save(); }
 		public static void DeleteAll() { Values.Clear(); Save(); }
-		public static void Save(bool flush) { Save(); }
 	}
 
 	public class TextAsset : Object {
 		public string text;
-		public byte[] bytes { get { return System.Text.Encoding.UTF8.GetBytes(text); } }
 	}
 
 	/// Files copied by the build to Resources/ next to the program.

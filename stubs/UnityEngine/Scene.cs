@@ -8,9 +8,6 @@ namespace UnityEngine {
 	/// Perspective camera looking down its local +Z, screen origin bottom left.
 	public class Camera : Behaviour {
 		public float fieldOfView = 60f;
-		public float nearClipPlane = 0.3f;
-		public float farClipPlane = 1000f;
-		public float depth;
 
 		public static Camera main {
 			get {
@@ -47,7 +44,6 @@ namespace UnityEngine {
 	public class Collider : Component {
 		[NonSerialized] bool isEnabled = true;
 		public bool enabled { get { return isEnabled; } set { isEnabled = value; } }
-		public bool isTrigger;
 		internal virtual bool Raycast(Ray ray, out float distance) { distance = 0; return false; }
 	}
 
@@ -126,7 +122,6 @@ namespace UnityEngine {
 			}
 			return found;
 		}
-		public static bool Raycast(Ray ray, out RaycastHit hit, float distance) { return Raycast(ray, out hit, distance, ~0); }
 	}
 
 	public class Texture : Object {
@@ -140,8 +135,6 @@ namespace UnityEngine {
 		public Color color = Color.white;
 		public Texture mainTexture;
 		public Material() { }
-		public Material(Material source) { name = source.name; color = source.color; mainTexture = source.mainTexture; }
-		public void SetTexture(string property, Texture texture) { mainTexture = texture; }
 	}
 
 	public class Renderer : Component {
@@ -149,7 +142,6 @@ namespace UnityEngine {
 		public bool enabled { get { return isEnabled; } set { isEnabled = value; } }
 		public Material sharedMaterial;
 		public Material material { get { return sharedMaterial; } set { sharedMaterial = value; } }
-		public Material[] materials { get { return new[] { sharedMaterial }; } set { sharedMaterial = value.Length > 0 ? value[0] : null; } }
 	}
 	public class MeshRenderer : Renderer { }
 	public class ParticleRenderer : Renderer { }
@@ -203,28 +195,23 @@ namespace UnityEngine {
 	}
 
 	public class AudioClip : Object {
-		public float length = 1f;
 	}
 
 	public class AudioSource : Behaviour {
 		public AudioClip clip;
 		public float volume = 1f;
 		public bool loop;
-		public float pitch = 1f;
 		public float time;
 		public bool isPlaying { get; private set; }
 		public void Play() { isPlaying = clip != null; time = 0; }
 		public void Stop() { isPlaying = false; }
 		public void Pause() { isPlaying = false; }
-		public void PlayOneShot(AudioClip c) { lastOneShot = c; }
 		public void PlayOneShot(AudioClip c, float volume) { lastOneShot = c; }
 		/// The last clip played once (NGUITools.PlaySound).
 		public AudioClip lastOneShot;
 	}
 
-	public class AnimationClip : Object {
-		public float length = 1f;
-	}
+	public class AnimationClip : Object { }
 
 	public class Animation : Behaviour {
 		public AnimationClip clip;
@@ -233,47 +220,28 @@ namespace UnityEngine {
 		public bool Play() { playing = clip != null ? clip.name : "default"; return true; }
 		public bool Play(string name) { playing = name; return true; }
 		public void Stop() { playing = null; }
-		public void Stop(string name) { if (playing == name) playing = null; }
 		public void Rewind() { }
-		public void Rewind(string name) { }
 		public bool IsPlaying(string name) { return playing == name; }
 	}
 
 	public class ParticleSystem : Component {
 		public struct Particle {
 			public Vector3 position;
-			public Vector3 velocity;
 			public float size;
-			public float lifetime;
-			public float startLifetime;
 			public Color32 color;
 		}
 		public float playbackSpeed = 1f;
 		public bool isPlaying { get; private set; }
 		public int particleCount { get; private set; }
-		[NonSerialized] Particle[] particles = new Particle[0];
 		public void Emit(int count) { particleCount += count; }
 		public void Play() { isPlaying = true; }
-		public void Stop() { isPlaying = false; }
-		public void Clear() { particleCount = 0; }
-		public void SetParticles(Particle[] p, int size) {
-			particles = new Particle[size];
-			if (p != null) Array.Copy(p, particles, Math.Min(size, p.Length));
-			particleCount = size;
-		}
-		public int GetParticles(Particle[] p) {
-			int n = Math.Min(p.Length, particles.Length);
-			Array.Copy(particles, p, n);
-			return n;
-		}
+		public void SetParticles(Particle[] p, int size) { particleCount = size; }
 	}
 
 	/// Unity 3's legacy particle emitter.
 	public class ParticleEmitter : Component {
-		public bool emit;
 		public int particleCount { get; private set; }
 		public void Emit(Vector3 pos, Vector3 velocity, float size, float energy, Color color) { particleCount++; }
-		public void Emit(int count) { particleCount += count; }
 		public void ClearParticles() { particleCount = 0; }
 	}
 
