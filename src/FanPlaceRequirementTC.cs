@@ -4,23 +4,17 @@ using UnityEngine;
 // restrictElement only the step's element.
 public class FanPlaceRequirementTC : TutorialComponent {
 	
-	private int x, y;
-	
 	public FanPlaceRequirementTC(TutorialStep step, int x, int y) : this(step, x, y, false) {
 	}
 	
 	public FanPlaceRequirementTC(TutorialStep step, int x, int y, bool restrictElement) : base(step) {
-		this.x = x;
-		this.y = y;
-		step.restrictTileSelection = true;
-		step.tileToHilightX = x;
-		step.tileToHilightY = y;
+		SetStepTile(x, y, true);
 		if (restrictElement)
 			step.restrictElementSelection = true;
 	}
 	
 	public override void FanPlaced(GameObject tile) {
-		if (IsTileAt(tile, x, y))
+		if (IsStepTile(tile))
 			isDone = true;
 	}
 }

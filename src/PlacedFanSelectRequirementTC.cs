@@ -4,18 +4,12 @@ using UnityEngine;
 // chosen meanwhile.
 public class PlacedFanSelectRequirementTC : TutorialComponent {
 	
-	private int x, y;
-	
 	public PlacedFanSelectRequirementTC(TutorialStep step, int x, int y, bool restrictTile) : base(step) {
-		this.x = x;
-		this.y = y;
-		step.restrictTileSelection = restrictTile;
-		step.tileToHilightX = x;
-		step.tileToHilightY = y;
+		SetStepTile(x, y, restrictTile);
 	}
 	
 	public override void PlacedFanSelected(GameObject tile) {
-		if (IsTileAt(tile, x, y))
+		if (IsStepTile(tile))
 			isDone = true;
 	}
 }

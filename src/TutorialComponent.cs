@@ -37,9 +37,16 @@ public class TutorialComponent {
 		return step.tutorial.grid.GetTile(step.tileToHilightY, step.tileToHilightX);
 	}
 	
-	protected static bool IsTileAt(GameObject tile, int x, int y) {
+	// The step is about tile (x, y); with restrict only that tile can be chosen meanwhile.
+	protected void SetStepTile(int x, int y, bool restrict) {
+		step.restrictTileSelection = restrict;
+		step.tileToHilightX = x;
+		step.tileToHilightY = y;
+	}
+	
+	protected bool IsStepTile(GameObject tile) {
 		TilePropertiesBehaviour properties = tile.GetComponent<TilePropertiesBehaviour>();
-		return properties.x == x && properties.y == y;
+		return properties.x == step.tileToHilightX && properties.y == step.tileToHilightY;
 	}
 	
 	protected void ShowArrowAt(GameObject target) {
