@@ -108,10 +108,10 @@ public static class GameScene {
 		GameObject controlHilight = Make.Obj("XPlayControlHilight", ui);
 		tutorial.xPlayControlHilight = controlHilight.AddComponent<XPlayTutorialControlHilight>();
 		foreach (string button in System.Enum.GetNames(typeof(XPlayTutorialControlHilight.Button))) Make.Sprite(button, controlHilight, button);
-		controlHilight.active = false;
+		controlHilight.SetActiveRecursively(false);
 
 		// Gamepad
-		GameObject xTileHilightObject = Make.Obj("XPlayTileHilight");
+		GameObject xTileHilightObject = Make.Inactive("XPlayTileHilight");
 		XPlayTileHilight xTileHilight = xTileHilightObject.AddComponent<XPlayTileHilight>();
 		xTileHilight.hilighter = Make.Model("Hilighter", xTileHilightObject).transform;
 		xTileHilight.block = Make.Model("Block", xTileHilightObject).GetComponent<MeshRenderer>();

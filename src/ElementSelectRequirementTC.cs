@@ -1,6 +1,7 @@
 using UnityEngine;
 
-// Done when the player chooses the element (for a fan, blowing in the direction) on the fan panel.
+// Done when the player chooses the element (for a fan, blowing in the direction) on the fan panel;
+// no other element can be chosen meanwhile.
 public class ElementSelectRequirementTC : TutorialComponent {
 	
 	private PlacerBehaviour.Element element;
@@ -9,6 +10,7 @@ public class ElementSelectRequirementTC : TutorialComponent {
 	public ElementSelectRequirementTC(TutorialStep step, PlacerBehaviour.Element element, int direction) : base(step) {
 		this.element = element;
 		this.direction = direction;
+		step.restrictElementSelection = true;
 		step.elementToHilight = element;
 		step.directionToHilight = direction;
 	}

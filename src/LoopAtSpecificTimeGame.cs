@@ -1,7 +1,7 @@
 using UnityEngine;
 
-// The game's background music: loops its clip from loopTime on after endTime, and at the end of
-// a level fades out into the level finished music.
+// The game's background music: plays from the level's start, loops its clip from loopTime on after
+// endTime, and at the end of a level fades out into the level finished music.
 public class LoopAtSpecificTimeGame : MonoBehaviour {
 	
 	public float loopTime = 0f;
@@ -10,6 +10,10 @@ public class LoopAtSpecificTimeGame : MonoBehaviour {
 	public float fadeTime = 1f;
 	
 	private bool fading = false;
+	
+	void Start () {
+		audio.Play();
+	}
 	
 	void Update () {
 		if (fading) {

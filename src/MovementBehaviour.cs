@@ -26,6 +26,7 @@ public class MovementBehaviour : BaseBehaviour {
 	private int keepHeightFor = 0;
 	private float lastProgress;
 	private bool finished = false;
+	private bool arrived = false;
 	
 	void Awake () {
 		ships.Add(this);
@@ -122,15 +123,6 @@ public class MovementBehaviour : BaseBehaviour {
 			return;
 		}
 		
-		foreach (MovementBehaviour other in ships.ToArray()) {
-			if (other != this && !other.finished && (other.targetHeight < HIGH) == low
-					&& (other.currentTile == currentTile || (other.currentTile == previousTile && other.previousTile == currentTile))) {
-				other.Crash("into another ship");
-				Crash("into another ship");
-				return;
-			}
-		}
-		
 		if (low && properties.IsEndpoint()) {
 			if (properties.GetElementColor() == elementColor) {
 				Debug.Log("Ship arrived");
@@ -143,15 +135,34 @@ public class MovementBehaviour : BaseBehaviour {
 			return;
 		}
 		
+		// A lifted ship keeps its height for the fan's strength, then comes down on the first tile
+		// lower than a mountain (as the lift fan's trail shows).
 		if (keepHeightFor > 0)
 			keepHeightFor--;
-		if (keepHeightFor == 0 && !low && properties.GetHeight() < HIGH)
+		else if (!low && properties.GetHeight() < HIGH)
 			targetHeight = LOW_HEIGHT;
 		
 		if (emitParticles)
 			TrailEmitterGroup.Emit(currentTile.transform.position + new Vector3(0f, targetHeight, 0f), elementColor);
 		
 		nextTile = currentTile.GetComponent<InfluenceBehaviour>().GetLogicalNext(this, previousTile);
+		arrived = true;
+	}
+	
+	// Ships meet once every ship has moved this frame: on one tile at one height, or having swapped tiles.
+	protected override void LateUpdateGameplay () {
+		if (finished || !arrived)
+			return;
+		arrived = false;
+		
+		foreach (MovementBehaviour other in ships.ToArray()) {
+			if (other != this && !other.finished && (other.currentHeight < HIGH) == (currentHeight < HIGH)
+					&& (other.currentTile == currentTile || (other.currentTile == previousTile && other.previousTile == currentTile))) {
+				other.Crash("into another ship");
+				Crash("into another ship");
+				return;
+			}
+		}
 	}
 	
 	private void Crash (string reason) {

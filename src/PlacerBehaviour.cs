@@ -108,8 +108,8 @@ public class PlacerBehaviour : BaseBehaviour {
 		return IsPlacableOnTile(tile, element, direction, null);
 	}
 	
-	// Free tile (no element, end point or hangar, no wind blowing on it) and, for a new element,
-	// one more of it within the level's numbers.
+	// Free tile (no element, end point or hangar, no wind blowing on it, its own wind on no other
+	// element) and, for a new element, one more of it within the level's numbers.
 	public bool IsPlacableOnTile (GameObject tile, Element element, int direction, PuzzleElementBehaviour elementToIgnore) {
 		if (tile == null)
 			return false;
@@ -125,6 +125,20 @@ public class PlacerBehaviour : BaseBehaviour {
 		PuzzleElementBehaviour wind = tile.GetComponent<InfluenceBehaviour>().GetPuzzleElementBehaviour();
 		if (wind != null && wind != elementToIgnore)
 			return false;
+		
+		// A lift fan's trails need all four neighbours.
+		if (element == Element.PushFan && System.Array.IndexOf(tile.GetComponent<TilePropertiesBehaviour>().GetNeighbours(), null) >= 0)
+			return false;
+		
+		// A fan's wind may not reach a tile that already holds another element's influence.
+		int strength = (element == Element.Fan) ? fanPrefab.GetComponent<PuzzleElementBehaviour>().GetStrength() : 0;
+		GameObject reached = tile;
+		for (int i = 0; i < strength && reached != null; i++) {
+			reached = reached.GetComponent<InfluenceBehaviour>().GetNextTileInDirection(direction);
+			PuzzleElementBehaviour other = (reached != null) ? reached.GetComponent<InfluenceBehaviour>().GetPuzzleElementBehaviour() : null;
+			if (other != null && other != elementToIgnore)
+				return false;
+		}
 		
 		if (elementToIgnore != null)
 			return true;
@@ -192,7 +206,7 @@ public class PlacerBehaviour : BaseBehaviour {
 			placerState = PlacerState.NothingSelected;
 			selectedTile = null;
 			
-			if (xPlaySwitch != null && XPlay.GetKeyboardSlided())
+			if (xPlaySwitch != null)
 				xPlaySwitch.ActivateGameplayController();
 		}
 	}
@@ -209,14 +223,14 @@ public class PlacerBehaviour : BaseBehaviour {
 		Place(tile, element, direction);
 	}
 	
-	// Removes every placed element.
+	// Deletes every placed element, each as the delete button does.
 	public void ClearAll () {
 		HideMoveAndDelete();
 		DeselectTile();
 		
 		foreach (PuzzleElementBehaviour element in FindObjectsOfType(typeof(PuzzleElementBehaviour))) {
 			if (element.deletable && element.transform.parent != null)
-				Remove(element.transform.parent.gameObject, element);
+				Delete(element.transform.parent.gameObject);
 		}
 	}
 	
@@ -247,6 +261,10 @@ public class PlacerBehaviour : BaseBehaviour {
 		moveArrowsParent.SetActiveRecursively(true);
 		moveArrowsParent.transform.position = tile.transform.position;
 		deleteButton.SetActiveRecursively(true);
+		
+		// The pad moves the selected element from the tile highlight.
+		if (xPlaySwitch != null && XPlay.GetKeyboardSlided())
+			((XPlayBaseTilehilightMoveController)xPlaySwitch.gameplayController).tileHilight.SetTile(tile);
 	}
 	
 	private void ClearChoice () {

@@ -13,9 +13,9 @@ public class XPlay {
 		}
 	}
 	
-	// Is the gamepad slid out? Read from the Android configuration; false off Android.
+	// Is the gamepad slid out? Read from the Android configuration; false on any other device.
 	public static bool GetKeyboardSlided () {
-		if (Application.platform != RuntimePlatform.Android)
+		if (!isPLAY)
 			return false;
 		
 		using (AndroidJavaClass unityPlayer = new AndroidJavaClass("com.unity3d.player.UnityPlayer")) {

@@ -42,7 +42,7 @@ public class XPlayTileHilight : MonoBehaviour {
 	
 	private void SetPosition ()
 	{
-		thisTransform.position = currentTile.transform.position;
+		transform.position = currentTile.transform.position;
 		TilePropertiesBehaviour tileProps = currentTile.GetComponent<TilePropertiesBehaviour>();
 		if (tileProps.GetHeight() > 0)
 		{

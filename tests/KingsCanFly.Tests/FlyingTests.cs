@@ -9,6 +9,8 @@ public class FlyingTests : GameTest {
 	[Fact]
 	public void ASolvedLevelIsDoneSavedAndContinuesToTheLevelMap() {
 		StartLevel("1_4");
+		AudioSource music = GameObject.Find("BackgroundMusicGame").GetComponent<AudioSource>();
+		Assert.True(music.isPlaying);
 		PlaceSolution("1_4");
 		Fly();
 		Assert.True(RunUntil(() => GridBehavior.levelDone));
@@ -16,8 +18,10 @@ public class FlyingTests : GameTest {
 		Assert.Equal(1, PlayerPrefs.GetInt("level_1_4"));
 		Assert.Equal("level_1_4", PlayerPrefs.GetString("last_completed_level"));
 		Assert.True(CameraController.gameIsPaused);
-		Host.Frames(30);
+		Host.Frames(90);
 		Assert.True(Active("FinishPanel"));
+		Assert.Equal("level_finished_music", music.clip.name);
+		Assert.True(music.isPlaying);
 
 		Program.Click("ContinueButton");
 		Assert.Equal("levelmap", Host.loadedLevel);
@@ -25,8 +29,8 @@ public class FlyingTests : GameTest {
 
 	[Fact]
 	public void RestartReplaysTheLevelThroughTheLoadingScreen() {
-		StartLevel("1_7");
-		PlaceSolution("1_7");
+		StartLevel("5_4_a");
+		PlaceSolution("5_4_a");
 		Fly();
 		RunUntil(() => GridBehavior.levelDone);
 		Host.Frames(30);
@@ -35,7 +39,7 @@ public class FlyingTests : GameTest {
 		Host.Frames(30);
 		Assert.Equal("game", Host.loadedLevel);
 		Assert.False(GridBehavior.levelDone);
-		Assert.Null(ElementOn(4, 0));
+		Assert.Null(ElementOn(9, 4));
 	}
 
 	[Fact]
@@ -58,11 +62,18 @@ public class FlyingTests : GameTest {
 	}
 
 	[Fact]
-	public void ShipsThatMeetCrashTogether() {
+	public void ShipsThatMeetCrashTogetherButNotOneTileBehindAnother() {
 		PlayOwnLevel("", ">...<", ".B...");
 		Fly();
 		Assert.True(RunUntil(() => Count("Ship crashed into another ship") == 2, 300));
 		Assert.Equal(0, Count("Ship arrived"));
+
+		// the red ship, the older one, enters the crossing as the blue one leaves it
+		PlayOwnLevel("<property name=\"ships_red\" value=\"1\"/><property name=\"ships_blue\" value=\"1\"/><property name=\"delay_blue\" value=\"1\"/>",
+			"...v..", "r....E", "......", "...B..");
+		Fly();
+		Assert.True(RunUntil(() => GridBehavior.levelDone, 900));
+		Assert.Equal(0, Count("Ship crashed"));
 	}
 
 	[Fact]
@@ -80,8 +91,8 @@ public class FlyingTests : GameTest {
 
 	[Fact]
 	public void ALiftFanCarriesShipsOverMountainsAndLandsThem() {
-		PlayOwnLevel("<property name=\"pushFan\" value=\"1\"/><property name=\"ships_blue\" value=\"1\"/>", "........", ">..MMM.B", "........");
-		Place("PushFanButton", 2, 1);
+		PlayOwnLevel("<property name=\"pushFan\" value=\"1\"/><property name=\"ships_blue\" value=\"1\"/>", "........", ">...M..B", "........");
+		Place("PushFanButton", 1, 1);		// lifted for two tiles, over the mountain after them
 		Fly();
 		MovementBehaviour ship = null;
 		float highest = 0;

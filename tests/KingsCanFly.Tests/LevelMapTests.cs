@@ -65,7 +65,7 @@ public class LevelMapTests : GameTest {
 
 	[Fact]
 	public void TheRatePopupAsksAfterAListedLevelUntilToldNever() {
-		PlayerPrefs.SetString("last_completed_level", "level_1_7");
+		PlayerPrefs.SetString("last_completed_level", "level_2_5");
 		OpenLevelMap();
 		Assert.True(RateMe.asking);
 		RateMeListener.Answer("never");

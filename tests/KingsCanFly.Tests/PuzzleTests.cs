@@ -52,16 +52,17 @@ public class PuzzleTests : GameTest {
 
 	[Fact]
 	public void TheLevelFileSetsWhichFansAndHowMany() {
-		StartLevel("1_1");
-		Assert.False(Active("FanUpButton"));
+		StartLevel("1_4");
+		Assert.False(Active("FanLeftButton"));
 		Assert.False(Active("PushFanButton"));
-		Assert.True(Active("FanDownButton"));
-		Assert.Equal(1, PlacerBehaviour.numFan[2]);
-		Assert.False(Placer.IsPlacableOnTile(Tile(4, 4), PlacerBehaviour.Element.Fan, 0));
-
-		PlacerBehaviour.numPlacedFan[2] = 1;
-		Assert.False(Placer.IsPlacableOnTile(Tile(4, 4), PlacerBehaviour.Element.Fan, 2));
-		Assert.True(Placer.IsPlacableOnTile(Tile(4, 4), PlacerBehaviour.Element.Fan, 3));
+		Place("FanDownButton", 3, 0);
+		Place("FanDownButton", 10, 0);
+		Place("FanDownButton", 12, 6);		// the level offers two
+		Assert.NotNull(ElementOn(10, 0));
+		Assert.Null(ElementOn(12, 6));
+		Assert.Equal(1, Count("Can't place"));
+		Place("FanUpButton", 12, 6);
+		Assert.NotNull(ElementOn(12, 6));
 	}
 
 	[Fact]
@@ -105,14 +106,47 @@ public class PuzzleTests : GameTest {
 	}
 
 	[Fact]
-	public void HoldingUndoClearsTheBoard() {
+	public void HoldingUndoClearsTheBoardAndLeavesNothingToRedo() {
 		StartLevel("1_4");
 		Place("FanDownButton", 5, 2);
 		Place("FanUpButton", 9, 7);
+		Program.Tile(9, 7);
+		Program.Click("FanDeleteButton");
+		Program.Click("UndoButton");
 		Program.Hold("UndoButton");
 		Assert.Null(ElementOn(5, 2));
 		Assert.Null(ElementOn(9, 7));
 		Assert.Equal(0, PlacerBehaviour.numPlacedFan[0]);
+
+		Program.Click("RedoButton");
+		Assert.Null(ElementOn(9, 7));
+		Place("FanDownButton", 5, 2);
+		Program.Click("UndoButton");
+		Assert.Null(ElementOn(5, 2));
+	}
+
+	[Fact]
+	public void AFansWindMayNotReachAnotherElementNorALiftFanStandOnTheEdge() {
+		StartLevel("7_1");
+		Place("FanDownButton", 3, 1);		// its wind would cover the trigger
+		Assert.Null(ElementOn(3, 1));
+		Place("FanDownButton", 10, 4);
+		Fly();
+		Assert.True(RunUntil(() => GridBehavior.levelDone));
+
+		StartLevel("1_4");
+		Place("FanDownButton", 5, 2);
+		Place("FanUpButton", 5, 4);			// both would blow on 5,3
+		Assert.Null(ElementOn(5, 4));
+		Place("FanRightButton", 3, 3);
+		Program.Tile(3, 3);
+		Program.Tile(4, 3);					// moved, it would blow on 5,3 too
+		Assert.NotNull(ElementOn(3, 3));
+
+		StartLevel("2_5");
+		Place("PushFanButton", 11, 7);
+		Assert.Null(ElementOn(11, 7));
+		Assert.Equal(0, PlacerBehaviour.numPlacedPushFan);
 	}
 
 	[Fact]

@@ -48,6 +48,7 @@ public class TutorialTests : GameTest {
 		Program.Click("FanLeftButton");			// a fan, but the step asks for the one blowing down
 		Host.Frame();
 		Assert.StartsWith("Click the Fan button", Text);
+		Assert.Equal(1, Count("The tutorial asks for another element"));
 		Program.Click("FanDownButton");
 		Host.Frame();
 		Program.Tile(9, 4);
@@ -63,10 +64,11 @@ public class TutorialTests : GameTest {
 		StartLevel("2_1");
 		Program.Click("PushFanButton");
 		Host.Frame();
-		Assert.True(Tutorial.HasElementSelectionRestriction());
+		Program.Click("FanRightButton");
 		Program.Tile(6, 8);
 		Host.Frame();
-		Assert.NotNull(ElementOn(6, 8));
+		Assert.Equal(1, Count("The tutorial asks for another element"));
+		Assert.Equal(1, PlacerBehaviour.numPlacedPushFan);
 		Assert.StartsWith("Click the fly button", Text);
 		Fly();
 		Assert.True(RunUntil(() => GridBehavior.levelDone));
@@ -94,6 +96,20 @@ public class TutorialTests : GameTest {
 		Assert.NotNull(ElementOn(8, 6));
 		Fly();
 		Assert.True(RunUntil(() => GridBehavior.levelDone));
+	}
+
+	[Fact]
+	public void TheColouredTriggerLevelTellsItsRuleAndIsSolved() {
+		StartLevel("5_4_a");
+		Assert.Equal("Coloured tiggers can only be activated by ships of the same color.", Text);
+		Program.Click("TutorialTextTopDisplay");
+		Host.Frame();
+		Assert.False(Active("TutorialTextTopDisplay"));
+		PlaceSolution("5_4_a");
+		Fly();
+		Assert.True(RunUntil(() => GridBehavior.levelDone));
+		Assert.Equal(2, Count("Trigger hit"));
+		Assert.Equal(1, PlayerPrefs.GetInt("level_5_4_a"));
 	}
 
 	[Fact]

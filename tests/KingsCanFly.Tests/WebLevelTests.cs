@@ -36,16 +36,16 @@ public class WebLevelTests : GameTest {
 
 	[Fact]
 	public void FeedbackStatisticsAreGatheredDuringTheLevel() {
-		StartLevel("1_7");
-		PlaceSolution("1_7");
-		Program.Tile(4, 0);
+		StartLevel("5_4_a");
+		PlaceSolution("5_4_a");
+		Program.Tile(9, 4);
 		Program.Click("FanDeleteButton");
 		Program.Click("UndoButton");
 		Fly();
 		RunUntil(() => GridBehavior.levelDone);
-		Assert.Equal(3, FeedbackBehaviour.placedObjects);
+		Assert.Equal(2, FeedbackBehaviour.placedObjects);
 		Assert.Equal(1, FeedbackBehaviour.removedObjects);
 		Assert.True(FeedbackBehaviour.totalFpsCount > 0);
-		Assert.Equal("[{\"element\": \"Fan\", \"direction\": 2, \"x\": 4, \"y\": 0}, {\"element\": \"Fan\", \"direction\": 1, \"x\": 3, \"y\": 6}]", Grid.GetPlacementsString());
+		Assert.Equal("[{\"element\": \"Fan\", \"direction\": 2, \"x\": 9, \"y\": 4}]", Grid.GetPlacementsString());
 	}
 }

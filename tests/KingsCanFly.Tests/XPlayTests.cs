@@ -24,6 +24,7 @@ public class XPlayTests : GameTest {
 	[Fact]
 	public void ALevelIsPlacedAndFlownByThePad() {
 		StartLevel("1_4");
+		Assert.False(Active("Cross"));			// the pad's hints show only in a tutorial
 		Keys("r", "r", "r", "left", "left", "up", "up", "cross");
 		Assert.Equal(2, ElementOn(5, 2).GetDirection());
 		Keys("r", "r", "left", "down", "down", "down", "down", "cross");
@@ -50,6 +51,49 @@ public class XPlayTests : GameTest {
 		Assert.Null(ElementOn(4, 2));
 		Keys("left");
 		Assert.Same(Tile(3, 2), Hilighted);
+	}
+
+	[Fact]
+	public void TheCameraFollowsTheHilightFromTheStartAndGlidesForATouchTutorial() {
+		StartLevel("1_4");
+		Keys("right", "right", "right");
+		Host.Frames(60);
+		Vector3 rig = GameObject.Find("CameraController").transform.position;
+		Assert.True(Mathf.Abs(rig.x - Hilighted.transform.position.x) + Mathf.Abs(rig.z - Hilighted.transform.position.z) < 0.5f);
+
+		Host.androidConfiguration["navigationHidden"] = 2;
+		StartLevel("4_1");
+		Host.Frames(120);
+		rig = GameObject.Find("CameraController").transform.position;
+		Assert.True(Mathf.Abs(rig.x - Tile(12, 9).transform.position.x) + Mathf.Abs(rig.z - Tile(12, 9).transform.position.z) < 0.5f);
+	}
+
+	[Fact]
+	public void ThePadGoesOnAfterTouchDeletesOrSelectsAFan() {
+		StartLevel("1_4");
+		Keys("r", "cross", "cross");
+		Host.androidConfiguration["navigationHidden"] = 2;
+		Host.Frames(2);
+		Program.Click("FanDeleteButton");
+		Host.androidConfiguration["navigationHidden"] = 1;
+		Host.Frames(2);
+		GameObject before = Hilighted;
+		Keys("right");
+		Assert.Same(before.GetComponent<TilePropertiesBehaviour>().GetRight(), Hilighted);
+
+		Place("FanDownButton", 8, 4);
+		Keys("left");
+		Program.Tile(8, 4);
+		Keys("right");
+		Assert.NotNull(ElementOn(9, 4));
+	}
+
+	[Fact]
+	public void AnotherAndroidPhoneIsTouchOnly() {
+		SystemInfo.deviceModel = "GT-I9000";
+		StartLevel("1_4");
+		Assert.False(Active("XPlayTileHilight"));
+		Assert.True(Active("UndoPanel"));
 	}
 
 	[Fact]
@@ -108,7 +152,8 @@ public class XPlayTests : GameTest {
 		Hold(KeyCode.JoystickButton5, "up");
 		Hold(KeyCode.JoystickButton4, "up");
 		Program.Click("TutorialTextTopDisplay");
-		Keys("r", "cross");
+		Keys("r");								// the shoulder reaches the fan the step asks for
+		Assert.Equal(1, Count("Element chosen: Fan Down"));
 		Host.Frame();
 		Keys("right", "right", "right", "up", "cross");
 		Assert.NotNull(ElementOn(10, 2));
