@@ -60,8 +60,8 @@ public abstract class GameTest : IDisposable {
 		Host.Frames(2);
 	}
 
-	/// From the menu through the level map and the loading screen into the level, puzzle mode.
-	protected void StartLevel(string code) {
+	/// From the menu through the level map's level button to the loading screen of the level.
+	protected void OpenLevel(string code) {
 		PlayerPrefs.SetInt("story_seen", 1);
 		foreach (string level in ((TextAsset)Resources.Load("level_map")).text.Split(';')) {
 			if (level == code) break;
@@ -72,6 +72,11 @@ public abstract class GameTest : IDisposable {
 		Host.Frames(90);
 		Program.Click("level_" + code + "/LevelButton");
 		Host.Frames(30);
+	}
+
+	/// From the menu through the level map and the loading screen into the level, puzzle mode.
+	protected void StartLevel(string code) {
+		OpenLevel(code);
 		Program.Click("StartButton");
 		Host.Frames(10);
 	}

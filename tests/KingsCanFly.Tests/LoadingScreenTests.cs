@@ -5,16 +5,9 @@ public class LoadingScreenTests : GameTest {
 
 	static LoadingScreen Screen { get { return GameObject.Find("LoadingScreen").GetComponent<LoadingScreen>(); } }
 
-	void Load(string level) {
-		StartAtMenu();
-		GridBehavior.levelToLoad = level;
-		Screen.StartBigScreen(level);
-		Host.Frames(30);
-	}
-
 	[Fact]
 	public void ALevelWithAFirstTimeTipShowsIt() {
-		Load("level_1_1");
+		OpenLevel("1_1");
 		Assert.Equal("Tip:\nBlow the ships from start to end using the fans.", Screen.label.text);
 		Assert.True(Screen.readySprite.active);
 		Assert.False(Screen.loadingSprite.active);
@@ -22,14 +15,15 @@ public class LoadingScreenTests : GameTest {
 
 	[Fact]
 	public void ALevelWithAnInfoScreenShowsItInsteadOfTheIndicators() {
-		Load("level_2_1");
+		OpenLevel("2_1");
 		Assert.True(Screen.info2_1.active);
 		Assert.False(Screen.indicatorParent.active);
 	}
 
 	[Fact]
 	public void FanIndicatorsShowWhichFansTheLevelOffers() {
-		Load("level_2_5");
+		UnityEngine.Random.seed = 2;		// a tip of the level's chapter, not the one-in-ten fluff text
+		OpenLevel("2_5");
 		Assert.True(Screen.indicatorPushFan.active);
 		Assert.False(Screen.indicatorPushFanUnavailable.active);
 		Assert.False(Screen.indicatorRotFan.active);
@@ -39,7 +33,7 @@ public class LoadingScreenTests : GameTest {
 
 	[Fact]
 	public void StartHidesTheScreenAndUnpausesTheGame() {
-		Load("level_1_4");
+		OpenLevel("1_4");
 		Assert.True(CameraController.gameIsPaused);
 		Program.Click("StartButton");
 		Assert.False(LoadingScreen.loadingScreenVisible);

@@ -4,7 +4,11 @@ using Xunit;
 public class MenuTests : GameTest {
 
 	[Fact]
-	public void PlayGoesToTheLevelMapOnceTheStoryWasSeen() {
+	public void PlayShowsTheStoryTheFirstTimeThenTheLevelMap() {
+		StartAtMenu();
+		Program.Click("PlayButton");
+		Assert.Equal("story", Host.loadedLevel);
+
 		PlayerPrefs.SetInt("story_seen", 1);
 		StartAtMenu();
 		Program.Click("PlayButton");
