@@ -143,9 +143,8 @@ public static class GameScene {
 		xSwitch.gameplayController = gameplayController;
 		xSwitch.elementMoveController = moveController;
 		GameObject loadingScreen = GameObject.Find("LoadingScreen");
-		xSwitch.loadingScreenController = Buttons(xInput, loadingScreen != null ? loadingScreen.GetComponent<LoadingScreen>().startButton : null);
-		xSwitch.pauseScreenController = Buttons(xInput, resumeButton, restartButton, levelMapButton);
-		((XPlayButtonsController)xSwitch.pauseScreenController).backButton = resumeButton;
+		xSwitch.loadingScreenController = MenuScene.Pad(xInput, null, loadingScreen != null ? loadingScreen.GetComponent<LoadingScreen>().startButton : null);
+		xSwitch.pauseScreenController = MenuScene.Pad(xInput, resumeButton, resumeButton, restartButton, levelMapButton);
 
 		// Finish screen
 		GameObject finishObject = Make.Obj("FinishScreen", ui);
@@ -158,7 +157,7 @@ public static class GameScene {
 		finish.xPlaySwitch = xSwitch;
 		GameObject continueButton = Make.Button("ContinueButton", finish.finishScreen, finishObject, "OnFinishContinueClick");
 		GameObject restartLevelButton = Make.Button("RestartLevelButton", finish.finishScreen, finishObject, "OnRestartLevelClicked");
-		xSwitch.finishScreenController = Buttons(xInput, continueButton, restartLevelButton);
+		xSwitch.finishScreenController = MenuScene.Pad(xInput, null, continueButton, restartLevelButton);
 
 		// Trails of the first ships, feedback statistics, frame counter
 		GameObject trails = Make.Obj("TrailEmitters");
@@ -178,13 +177,6 @@ public static class GameScene {
 		message.element = element;
 		message.direction = direction;
 		message.hilight = Make.Sprite("Hilight", button, "button_hilight").gameObject;
-	}
-
-	static XPlayButtonsController Buttons(GameObject go, params GameObject[] buttons) {
-		XPlayButtonsController controller = go.AddComponent<XPlayButtonsController>();
-		controller.buttons = System.Array.FindAll(buttons, b => b != null);
-		controller.enabled = false;
-		return controller;
 	}
 
 	static void SetGridPrefabs(GridBehavior grid) {

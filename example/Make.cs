@@ -47,7 +47,6 @@ public static class Make {
 	static int placeholders;
 	public static Material Material(string name) { return new Material { name = name }; }
 	public static AudioClip Clip(string name) { return new AudioClip { name = name }; }
-	public static Texture2D Texture(string name) { return new Texture2D(2, 2) { name = name }; }
 	public static GUISkin Skin() { return new GUISkin { name = "skin" }; }
 
 	/// A model: a child with a blank mesh and a renderer with its own material.

@@ -5,7 +5,7 @@ using UnityEngine;
 public static class MenuScene {
 
 	public static void Build() {
-		if (GameObject.Find("LoadingScreen") == null) BuildLoadingScreen();
+		BuildLoadingScreen();
 
 		GameObject music = Make.Obj("BackgroundMusicMenu");
 		music.AddComponent<AudioSource>().clip = Make.Clip("menu_music");
@@ -72,7 +72,7 @@ public static class MenuScene {
 	/// A pad controller for a screen's buttons.
 	public static XPlayButtonsController Pad(GameObject go, GameObject back, params GameObject[] buttons) {
 		XPlayButtonsController controller = go.AddComponent<XPlayButtonsController>();
-		controller.buttons = buttons;
+		controller.buttons = System.Array.FindAll(buttons, b => b != null);
 		controller.backButton = back;
 		controller.enabled = false;
 		return controller;

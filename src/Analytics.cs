@@ -1,6 +1,6 @@
 using UnityEngine;
 
-// Game analytics: the events are logged.
+// Stand-in for the game's analytics service: the events are logged.
 public class Analytics {
 	
 	public static void LevelStarted() {

@@ -1,8 +1,6 @@
-// Stand-in for the game's servers: the levels server (GET http://levels.example/levels/<user>/<level>.tmx,
-// served from the levels folder) and the feedback server (POST http://feedbacktest.example/plays/add,
-// recorded one line a post). The game reaches it as its HTTP proxy: http_proxy=http://127.0.0.1:<port>.
+// Stand-in for the game's levels server (GET http://levels.example/levels/<user>/<level>.tmx, served
+// from the levels folder). The game reaches it as its HTTP proxy: http_proxy=http://127.0.0.1:<port>.
 using System;
-using System.Collections.Generic;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
@@ -13,8 +11,6 @@ public class LevelServer {
 	public readonly int port;
 	readonly string levels;
 	readonly TcpListener listener;
-	/// The feedback posts received (form bodies).
-	public readonly List<string> posts = new List<string>();
 
 	public LevelServer(int port, string levels) {
 		this.levels = levels;
@@ -36,13 +32,7 @@ public class LevelServer {
 		using (NetworkStream stream = client.GetStream()) {
 			var reader = new StreamReader(stream, Encoding.UTF8);
 			string[] request = (reader.ReadLine() ?? "").Split(' ');
-			int length = 0;
-			string header;
-			while (!string.IsNullOrEmpty(header = reader.ReadLine())) {
-				if (header.StartsWith("Content-Length:", StringComparison.OrdinalIgnoreCase)) length = int.Parse(header.Substring(15).Trim());
-			}
-			var body = new char[length];
-			for (int read = 0; read < length;) read += reader.Read(body, read, length - read);
+			while (!string.IsNullOrEmpty(reader.ReadLine())) { }
 			string path = request.Length > 1 ? new Uri(new Uri("http://localhost/"), request[1]).AbsolutePath : "/";
 			int status = 404;
 			byte[] content = Encoding.UTF8.GetBytes("not found");
@@ -52,12 +42,6 @@ public class LevelServer {
 					status = 200;
 					content = File.ReadAllBytes(file);
 				}
-			}
-			else if (request[0] == "POST" && path == "/plays/add") {
-				lock (posts) posts.Add(new string(body));
-				Console.WriteLine("feedback: " + WebUtility.UrlDecode(new string(body)));
-				status = 200;
-				content = Encoding.UTF8.GetBytes("OK");
 			}
 			Console.WriteLine(request[0] + " " + path + " " + status);
 			byte[] head = Encoding.ASCII.GetBytes("HTTP/1.1 " + status + (status == 200 ? " OK" : " Not Found") + "\r\nContent-Length: " + content.Length + "\r\nConnection: close\r\n\r\n");
@@ -69,7 +53,7 @@ public class LevelServer {
 	/// dotnet run --project stubs/LevelServer [-- PORT]
 	public static void Main(string[] args) {
 		var server = new LevelServer(args.Length > 0 ? int.Parse(args[0]) : 8642, Path.Combine(AppContext.BaseDirectory, "levels"));
-		Console.WriteLine("Level and feedback server stand-in on http://127.0.0.1:" + server.port + " (use it as http_proxy)");
+		Console.WriteLine("Levels server stand-in on http://127.0.0.1:" + server.port + " (use it as http_proxy)");
 		Task.Delay(-1).Wait();
 	}
 }

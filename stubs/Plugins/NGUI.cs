@@ -42,12 +42,9 @@ public class UIButtonMessage : MonoBehaviour {
 
 public static class NGUITools {
 	static AudioSource listener;
-	/// The last clip played (no sound comes out here).
-	public static AudioClip lastPlayed;
 	public static AudioSource PlaySound(AudioClip clip) { return PlaySound(clip, 1f); }
 	public static AudioSource PlaySound(AudioClip clip, float volume) {
 		if (clip == null) return null;
-		lastPlayed = clip;
 		if (listener == null) {
 			listener = new GameObject("NGUI Sound").AddComponent<AudioSource>();
 			Object.DontDestroyOnLoad(listener);

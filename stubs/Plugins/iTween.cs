@@ -36,10 +36,9 @@ public class iTween : MonoBehaviour {
 		PunchScale(target, Hash("amount", amount, "time", time));
 	}
 
-	/// The screen fade (a full-screen texture in iTween); only its level is kept here.
-	public static float cameraFade;
-	public static void CameraFadeAdd() { cameraFade = 0f; }
-	public static void CameraFadeTo(float amount, float time) { cameraFade = amount; }
+	/// The screen fade (a full-screen texture in iTween): nothing is drawn here.
+	public static void CameraFadeAdd() { }
+	public static void CameraFadeTo(float amount, float time) { }
 
 	static void Launch(GameObject target, Kind kind, Hashtable args) {
 		iTween t = target.AddComponent<iTween>();

@@ -51,7 +51,6 @@ namespace UnityEngine {
 			if (typeof(T) == typeof(AndroidJavaObject)) return (T)(object)new AndroidJavaObject(className + "." + method);
 			return default(T);
 		}
-		public void Call(string method, params object[] args) { }
 		public T Get<T>(string field) {
 			if (Host.androidConfiguration.TryGetValue(field, out int v)) return (T)Convert.ChangeType(v, typeof(T));
 			return default(T);

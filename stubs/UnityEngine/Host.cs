@@ -39,7 +39,6 @@ namespace UnityEngine {
 		/// Runs one frame, as the player does.
 		public static void Frame() {
 			Time.BeginFrame();
-			Input.BeginFrame();
 			RunAwake();
 			foreach (MonoBehaviour mb in Behaviours()) {
 				if (!mb.started && Runs(mb)) { mb.started = true; Send(mb, "Start"); }

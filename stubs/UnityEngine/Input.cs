@@ -18,7 +18,6 @@ namespace UnityEngine {
 	public struct Touch {
 		public int fingerId;
 		public Vector2 position;
-		public Vector2 deltaPosition;
 		public TouchPhase phase;
 	}
 
@@ -47,7 +46,6 @@ namespace UnityEngine {
 		public static void Scroll(float amount) { scroll = amount; }
 		public static void SetTouches(params Touch[] t) { touchArray = t; }
 
-		internal static void BeginFrame() { }
 		internal static void EndFrame() {
 			down.Clear(); up.Clear();
 			for (int i = 0; i < 3; i++) { buttonDown[i] = false; buttonUp[i] = false; }

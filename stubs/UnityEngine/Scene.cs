@@ -206,9 +206,7 @@ namespace UnityEngine {
 		public void Play() { isPlaying = clip != null; time = 0; }
 		public void Stop() { isPlaying = false; }
 		public void Pause() { isPlaying = false; }
-		public void PlayOneShot(AudioClip c, float volume) { lastOneShot = c; }
-		/// The last clip played once (NGUITools.PlaySound).
-		public AudioClip lastOneShot;
+		public void PlayOneShot(AudioClip c, float volume) { }
 	}
 
 	public class AnimationClip : Object { }
