@@ -149,7 +149,7 @@ public class MovementBehaviour : BaseBehaviour {
 		arrived = true;
 	}
 	
-	// Ships meet once every ship has moved this frame: on one tile at one height, or having swapped tiles.
+	// Ships meet once all have moved this frame: on one tile at one height, or having swapped tiles.
 	protected override void LateUpdateGameplay () {
 		if (finished || !arrived)
 			return;
