@@ -305,6 +305,7 @@ public class InputHandlerBehaviour : MonoBehaviour {
 	}
 	
 	private void EndMoving() {
+		bool moved				= inputIsMoving;
 		hasActiveMouseButton	= false;
 		
 		inputIsMoving			= false;
@@ -316,16 +317,17 @@ public class InputHandlerBehaviour : MonoBehaviour {
 		if (useTouch) {
 			if (numberOfFingers == 1) {
 				Tutorial.CameraOneFingerMoved();
-			} else {
+			} else if (numberOfFingers == 2) {
 				Tutorial.CameraTwoFingersMoved();
 			}
-		} else {
+		} else if (moved) {
 			if (activeMouseButton == MOUSEBUTTON_TRANSLATE) {
 				Tutorial.CameraOneFingerMoved();
 			} else {
 				Tutorial.CameraTwoFingersMoved();
 			}
 		}
+		numberOfFingers			= 0;
 		
 	}
 	
@@ -361,7 +363,7 @@ public class InputHandlerBehaviour : MonoBehaviour {
 		Vector3 result	= camera.ScreenToWorldPoint(new Vector3(screenPos.x, screenPos.y, 1.0f));
 		
 		float angle1	= Mathf.Abs(result.y - thisTransform.position.y);
-		float angle2	= Mathf.Abs(thisTransform.position.y + TRANSLATE_PLANE_HEIGHT);
+		float angle2	= Mathf.Abs(thisTransform.position.y - TRANSLATE_PLANE_HEIGHT);
 		
 		float part		= angle2 / angle1;
 		result			= (result - thisTransform.position) * part + thisTransform.position;

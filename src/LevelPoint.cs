@@ -298,6 +298,7 @@ public class LevelPoint : MonoBehaviour
         int numberOfNextPoints = nextPoints.Length;
         for (int i = 0; i < numberOfNextPoints; i++)
         {
+            if (nextPoints[i] == null) continue;
             for (int j = offsetPerPoint[i]; j < offsetPerPoint[i] + numberOfDotsPerPoint[i]; j++)
             {
                 dots[j].SetActiveRecursively(false);
@@ -592,6 +593,7 @@ public class LevelPoint : MonoBehaviour
                 }
                 else
                 {
+                    while (numberOfDotsPerPoint.Count < i) numberOfDotsPerPoint.Add(0);
                     numberOfDotsPerPoint.Insert(i, numberOfDots);
                 }
 
@@ -601,6 +603,7 @@ public class LevelPoint : MonoBehaviour
                 }
                 else
                 {
+                    while (offsetPerPoint.Count < i) offsetPerPoint.Add(0);
                     offsetPerPoint.Insert(i, numberOfDotsEver - numberOfDots);
                 }
             }

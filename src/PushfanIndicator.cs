@@ -26,7 +26,8 @@ public class PushfanIndicator : MonoBehaviour {
 		thisTransform = transform;
 		
 		vectorCounter = 0;
-		trans = new GameObject().transform;
+		if(trans == null)
+			trans = new GameObject().transform;
 		Vector3[] newArray = new Vector3[(strength+2)*CURVE_SUBDIVISIONS];
 		
 		int heightLimit = strength;
@@ -493,6 +494,11 @@ public class PushfanIndicator : MonoBehaviour {
 	}
 	
 	 
+	void OnDestroy() {
+		if(trans != null)
+			Destroy(trans.gameObject);
+	}
+	
 	void OnDrawGizmos() {
 		Gizmos.color = Color.red;
 		

@@ -43,6 +43,12 @@ public class RatePopup : MonoBehaviour {
 		}
 	}
 	
+	void OnDestroy () {
+		RateMeListener.OnRateClickedEvent 		-= OnRateClicked;
+		RateMeListener.OnRemindMeClickedEvent 	-= OnRemindMeClicked;
+		RateMeListener.OnCancelClickedEvent 	-= OnCancelClicked;
+	}
+	
 	void OnRateClicked()
 	{
 		Debug.Log("RateMePluginExample - Rate button clicked");

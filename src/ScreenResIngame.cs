@@ -40,23 +40,23 @@ public class ScreenResIngame : MonoBehaviour {
 			}
 			if (GUI.Button(new Rect(0,300,200,50), "800x480")){
 				Screen.SetResolution(800,480,false);
-				SetAndroid(2, 240);
+				SetAndroid(480, 2, 240);
 			}
 			if (GUI.Button(new Rect(0,350,200,50), "1280x720")){
 				Screen.SetResolution(1280,720,false);
-				SetAndroid(2, 320);
+				SetAndroid(720, 2, 320);
 			}
 			if (GUI.Button(new Rect(0,400,200,50), "a1280x800")){
 				Screen.SetResolution(1280,800,false);
-				SetAndroid(3, 320);
+				SetAndroid(800, 3, 320);
 			}
 		}
 	}
 	
-		private void SetAndroid(int screenType, float dpi){				
+		private void SetAndroid(int height, int screenType, float dpi){				
 			float originalDpi = 240f;
 			
-			float originalHeight = (int) (Screen.height * (originalDpi/dpi));
+			float originalHeight = (int) (height * (originalDpi/dpi));
 			
 			float divider = 1;
 			

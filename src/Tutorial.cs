@@ -46,7 +46,7 @@ public static bool usePLAYTutorial = false;
 		undoButtonDisabled = false;
 		
 		tutorial_1_1_1 = new string[]{"Welcome to the Air Kingdom!\n Try moving the camera with one finger.","Welcome to the Air Kingdom!\n Try moving the camera with the left mouse button."};
-		tutorial_1_1_2 = new string[]{"Now try two fingers!","Now try the right mouse button!"};
+		tutorial_1_1_2 = new string[]{"Try to rotate the camera using two fingers.","Now try the right mouse button!"};
 
 		Debug.Log ( "Getting tutorial objects" );
 		fanPanel = GameObject.Find ( "FanPanel" );
@@ -101,7 +101,7 @@ public static bool usePLAYTutorial = false;
 			step.disableTileSelection = true;
 			step.AddComponent(new CameraTwoFingerMoveRequirementTC (step));
 			step.AddComponent(new GameObjectShowHideTC(step, cameraRotate));
-			step.AddComponent(new TextTopDisplayTC(step,"Try to rotate the camera using two fingers.", "charbox_camera"));
+			step.AddComponent(new TextTopDisplayTC(step,tutorial_1_1_2[tutorialTransparencyLevel], "charbox_camera"));
 			steps.Enqueue(step);
 			
 			step = new TutorialStep(this);

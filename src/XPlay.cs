@@ -18,10 +18,10 @@ public class XPlay {
 		if (!isPLAY)
 			return false;
 		
-		using (AndroidJavaClass unityPlayer = new AndroidJavaClass("com.unity3d.player.UnityPlayer")) {
-			AndroidJavaObject activity = unityPlayer.GetStatic<AndroidJavaObject>("currentActivity");
-			AndroidJavaObject configuration = activity.Call<AndroidJavaObject>("getResources").Call<AndroidJavaObject>("getConfiguration");
-			
+		using (AndroidJavaClass unityPlayer = new AndroidJavaClass("com.unity3d.player.UnityPlayer"))
+		using (AndroidJavaObject activity = unityPlayer.GetStatic<AndroidJavaObject>("currentActivity"))
+		using (AndroidJavaObject resources = activity.Call<AndroidJavaObject>("getResources"))
+		using (AndroidJavaObject configuration = resources.Call<AndroidJavaObject>("getConfiguration")) {
 			return configuration.Get<int>("navigationHidden") == NAVIGATIONHIDDEN_NO;
 		}
 	}

@@ -21,6 +21,21 @@ public class LevelMapTests : GameTest {
 	}
 
 	[Fact]
+	public void ALevelPointMayHaveEmptyConnections() {
+		PlayerPrefs.SetInt("story_seen", 1);
+		StartAtMenu();
+		Program.Click("PlayButton");
+		LevelPoint first = Point("1_1");
+		first.nextPoints = new[] { null, Point("1_2"), null };
+		first.numberOfDotsPerPoint = new System.Collections.Generic.List<int>();
+		first.offsetPerPoint = new System.Collections.Generic.List<int>();
+		first.RecalculateDotPositions();
+		Assert.Equal(first.dots.Count, first.numberOfDotsPerPoint[1]);
+		Host.Frames(2);
+		Assert.False(first.dots[0].active);
+	}
+
+	[Fact]
 	public void AFinishedLevelUnlocksTheNextWithAnAnimation() {
 		PlayerPrefs.SetInt("level_1_1", 1);
 		PlayerPrefs.SetString("last_completed_level", "level_1_1");

@@ -15,9 +15,16 @@ public class TutorialTests : GameTest {
 
 	[Fact]
 	public void TheFirstLevelsTutorialRunsToItsEnd() {
+		Application.platform = RuntimePlatform.WindowsPlayer;
 		StartLevel("1_1");
 		Assert.StartsWith("Welcome to the Air Kingdom!", Text);
 		Assert.False(Active("PlayButton"));
+		Program.Tap(new Vector3(500, 300, 0));		// a click is no camera move
+		Host.Frames(3);
+		Assert.EndsWith("with the left mouse button.", Text);
+		Program.Drag(new Vector3(500, 300, 0), new Vector3(600, 350, 0), 0);
+		Host.Frames(3);
+		Assert.Equal("Now try the right mouse button!", Text);
 		MoveTheCamera();
 		Assert.StartsWith("Right now, you're in Puzzle Mode", Text);
 		Program.Click("TutorialTextTopDisplay");
@@ -37,6 +44,42 @@ public class TutorialTests : GameTest {
 		Assert.True(RunUntil(() => GridBehavior.levelDone));
 		Host.Frames(2);
 		Assert.False(Active("TutorialTextTopDisplay"));
+	}
+
+	static Touch Finger(int id, float x, TouchPhase phase) { return new Touch { fingerId = id, position = new Vector2(x, 300), phase = phase }; }
+
+	[Fact]
+	public void OnATouchScreenATapIsNoMoveAndAFingerLeftFromAPinchMovesTheCamera() {
+		Application.platform = RuntimePlatform.Android;
+		StartLevel("1_1");
+		Program.Drag(new Vector3(500, 300, 0), new Vector3(600, 350, 0), 0);
+		Host.Frames(3);
+		Assert.Equal("Try to rotate the camera using two fingers.", Text);
+		Program.Drag(new Vector3(500, 300, 0), new Vector3(505, 300, 0), 0);
+		Host.Frames(3);
+		Assert.Equal("Try to rotate the camera using two fingers.", Text);
+
+		Input.SetTouches(Finger(0, 500, TouchPhase.Began), Finger(1, 700, TouchPhase.Began));
+		Host.Frame();
+		for (int i = 1; i <= 5; i++) {
+			Input.SetTouches(Finger(0, 500 - 10 * i, TouchPhase.Moved), Finger(1, 700 + 10 * i, TouchPhase.Moved));
+			Host.Frame();
+		}
+		Input.SetTouches(Finger(0, 450, TouchPhase.Stationary), Finger(1, 750, TouchPhase.Ended));
+		Host.Frame();
+		Input.SetTouches(Finger(0, 450, TouchPhase.Stationary));
+		Host.Frames(5);
+		Assert.Equal("Now try to zoom in by using two fingers.", Text);
+		Transform rig = GameObject.Find("CameraController").transform;
+		Vector3 start = rig.position;
+		for (int i = 1; i <= 10; i++) {
+			Input.SetTouches(Finger(0, 450 - 10 * i, TouchPhase.Moved));
+			Host.Frame();
+		}
+		Input.SetTouches();
+		Host.Frames(3);
+		Assert.True(Vector3.Distance(start, rig.position) > 0.5f);
+		Assert.Equal("Now try to zoom in by using two fingers.", Text);
 	}
 
 	[Fact]
